@@ -126,6 +126,7 @@ public class BallController : MonoBehaviour {
             uiManager.HideObj(uiManager.HomeButton);
             uiManager.HideObj(uiManager.GameMenu.transform.GetChild(2).gameObject);
             pressStart = true;
+            isDown = true;
             CheckMousePos();
             curMousePos = MousePos;
             lController.playTimesCount++;
@@ -258,7 +259,7 @@ public class BallController : MonoBehaviour {
 
 
 
-    void RevivePlayer() {
+    public void RevivePlayer() {
         if (!winGame) {
             // With no network the ad cannot load, so this falls back to the normal lose path.
             if (Application.internetReachability == NetworkReachability.NotReachable) {
@@ -720,7 +721,7 @@ public class BallController : MonoBehaviour {
                             CountStart.transform.parent.parent.gameObject.SetActive(false);
                             CountTimer = 0;
                             // isDown acts as a one-shot guard so the falling tween and lose sound
-                            // start only once. It is only set from outside this class.
+                            // start only once. It is set when a run starts (StartGame).
                             if (isDown) {
                                 if (database.isMusic) {
                                     sound.clip = loseSound;

@@ -62,8 +62,8 @@ public class ChallengeInv : MonoBehaviour
 
             }
         }
-        // Runs on every enable; the challenge1-3 lists are never cleared, so stages are added
-        // again each time the panel is shown.
+        // Runs on every enable; the challenge1-3 lists are emptied first, so they hold only the
+        // stages that match the current draw.
         AddChallengeList();
         CheckandFillChildren();
     }
@@ -105,6 +105,9 @@ public class ChallengeInv : MonoBehaviour
 
     void AddChallengeList()
     {
+        challenge1.Clear();
+        challenge2.Clear();
+        challenge3.Clear();
         for (int i = 0; i < lController.ChallengeCondList.Count; i++)
         {
             for (int j = 0; j < lController.levelStages.Count; j++)

@@ -528,3 +528,40 @@ public class SceneStats
 {
     public bool isUnlocked;
 }
+
+public enum GameMode
+{
+    Endless,
+    Stage,
+    Challenge
+}
+
+public enum CameraType
+{
+    Normal,
+    Invert,
+    Ortho
+}
+
+// "Normal" and "NormalMode" name the same play type.
+public enum PlayType
+{
+    NormalMode,
+    MovingPlats,
+    FastMode,
+    SlowMode,
+    Normal = NormalMode
+}
+
+// The "get N points" goal is written under three names in the scripts; they are one value.
+public enum WinCondition
+{
+    None,
+    GetPointNumber,
+    DontMissAnyDiamonds,
+    DontTouchAnyDiamonds,
+    DontMissAnyPointBonus,
+    DontTouchAnyPointBonus,
+    CompletePassStage = GetPointNumber,
+    WinPoint = GetPointNumber
+}

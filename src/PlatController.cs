@@ -561,3 +561,26 @@ public class PlatController : MonoBehaviour {
 
 
 }
+
+public enum PlatType
+{
+    Normal,
+    difY,
+    Moving
+}
+
+public enum EventPlatType
+{
+    Empty,
+    Diamond,
+    ScoreBonus,
+    Trap,
+    Color
+}
+
+public enum EventPos
+{
+    Middle,
+    Left,
+    Right
+}
