@@ -51,6 +51,9 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) => Engine.Destroy(obj);
+
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.roots.ToArray().SelectMany(r => Engine.Subtree(r.gameObject)).Where(go => go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).ToArray();
     }
 
     public sealed class GameObject : Object
@@ -594,7 +597,7 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<GameObject> Subtree(GameObject root)
+        internal static IEnumerable<GameObject> Subtree(GameObject root)
         {
             yield return root;
             foreach (Transform child in root.transform.children.ToArray())

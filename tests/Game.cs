@@ -56,6 +56,7 @@ class Game
     public Game(bool keepProgress = false, DateTime? today = null, Action<LevelController> inspector = null)
     {
         Engine.Reset();
+        UnityEngine.Random.InitState(7);
         if (!keepProgress)
             PlayerPrefs.DeleteAll();
         DateServer.Now = today ?? new DateTime(2026, 12, 14, 12, 0, 0, DateTimeKind.Utc);
