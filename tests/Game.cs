@@ -95,6 +95,17 @@ class Game
         Engine.Frame();
     }
 
+    /// <summary>Gives the player stage k, opens its pop-up from the stage menu, clicks Yes, then Start.</summary>
+    public void StartStage(int k)
+    {
+        Level.levelStages[k - 1].isLock = false;
+        Level.levelStages[k - 1].isBuy = true;
+        Click("Stages");
+        Click("Stage " + k);
+        Click("Yes");
+        Start();
+    }
+
     /// <summary>Steers the ball in flight to land offset units from the centre of the platform ahead.</summary>
     public void Hop(float offset)
     {
