@@ -54,7 +54,7 @@ public class EndlessTests
         game.Hop(3);
         Engine.Frame();
         Assert.Equal("REVIVE\n5", Game.Text("Count Start"));
-        Assert.Contains("RequestRewardBasedVideo", game.Ads.calls);
+        Assert.Equal(new[] { "RequestBanner", "RequestInterstitial", "RequestRewardBasedVideo" }, game.Ads.calls);
         Engine.Wait(1);
         Assert.Equal("REVIVE\n4", Game.Text("Count Start"));
         Assert.InRange(GameObject.Find("Revive Fill").GetComponent<UnityEngine.UI.Image>().fillAmount, 0.75f, 0.85f);

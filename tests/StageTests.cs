@@ -84,6 +84,7 @@ public class StageTests
         Engine.Wait(1.2f);
         Assert.Equal("You have got 10 diamonds", Game.Text("Result Message"));
         Assert.Equal(10, game.Level.Diamond);
+        Assert.Equal(new[] { "RequestInterstitial", "ShowInterstitial" }, game.Ads.calls);
 
         game.Click("Popup Next");
         Assert.Equal("Stage 2", Game.Text("PopUp Title"));

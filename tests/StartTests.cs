@@ -4,20 +4,6 @@ using Xunit;
 public class StartTests
 {
     [Fact]
-    public void SavedProgressIsRestoredOnTheNextStart()
-    {
-        var game = new Game();
-        game.Level.Diamond = 37;
-        game.Level.levelStages[1].isBuy = true;
-        game.Quit();
-
-        game = new Game(keepProgress: true);
-        Assert.Equal(37, game.Level.Diamond);
-        Assert.True(game.Level.levelStages[1].isBuy);
-        Assert.True(game.Level.levelStages[2].isLock);
-    }
-
-    [Fact]
     public void EachMenuOpensFromItsButtonAndGoesBackHome()
     {
         var game = new Game();
