@@ -68,6 +68,9 @@ public static class Scene
             level.ScenesStat.Add(new SceneStats());
         }
 
+        // A marker that follows a one-finger drag on a phone.
+        Node("Touch Follower", root).AddComponent<TestMove>();
+
         GameObject player = Node("Player", root);
         Node("Ball Model", player);
         BallController ball = player.AddComponent<BallController>();

@@ -873,6 +873,7 @@ namespace UnityEngine
             pointed = null;
             Input.touches.Clear();
             Input.mouseHeld = false;
+            Input.mousePosition = new Vector3(Camera.Width / 2, Camera.Height / 2, 0);
             Resources.Clear();
             PlayerPrefs.Reload();
             Application.platform = RuntimePlatform.LinuxPlayer;
