@@ -19,6 +19,7 @@ public class EndlessTests
         Assert.True(game.Ball.loseGame);
         Assert.Equal(3, game.Level.HighScore);
         Assert.Equal(3, PlayerPrefs.GetInt("High score"));
+        Assert.Equal(new[] { "PostScoretoLeaderBoard" }, game.Services.calls);
         Engine.Wait(0.6f);
         Assert.Equal(game.Ball.loseSound, game.Ball.sound.played.Last());
         Assert.True(game.Ball.transform.position.y < -19);

@@ -76,8 +76,15 @@ public class WidgetTests
     [Fact]
     public void EffectsShowOneVariantAndRemoveThemselvesAfterTheirLifetime()
     {
-        var game = new Game();
-        GameObject effect = Object.Instantiate(game.Level.ExplosiveColor, Vector3.zero, Quaternion.identity);
+        var game = new Game(inspector: level =>
+        {
+            level.EndlessDiamondpercent = level.EndlessScoreBonuspercent = 0;
+            level.EndlessColorCirclepercent = 100;
+        });
+        game.Click("Endless");
+        game.Start();
+        game.Hop(0);
+        GameObject effect = GameObject.Find("Color Explosion(Clone)");
         Assert.Equal(1, Enumerable.Range(0, 3).Count(i => effect.transform.GetChild(i).gameObject.activeSelf));
         Engine.Wait(0.9f);
         Assert.True(effect);
