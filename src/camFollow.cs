@@ -7,7 +7,7 @@ using UnityEngine;
 public class camFollow : MonoBehaviour
 {
     public Transform target;
-    public float smoothSpeed = 5f;
+    private const float smoothSpeed = 5f;
     private Vector3 offset;
 
     void Start()

@@ -833,6 +833,8 @@ namespace UnityEngine
             var text = new StringBuilder();
             if (go != null)
                 Describe(go, 0, text);
+            else
+                Console.Error.WriteLine("no active object named " + name);
             return text.ToString();
         }
 
