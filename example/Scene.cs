@@ -114,12 +114,12 @@ public static class Scene
         ball.Score = level.scoreTxt.gameObject;
         TextMeshProUGUI fps = Text("FPS", ui.GameMenu, "");
         fps.gameObject.AddComponent<showFPS>().fpsText = fps;
+        ui.SkinButton = IconButton("Game Skins", ui.GameMenu, ui.ShowSkinMenu);
 
         ui.SettingButton = Hidden(IconButton("Settings", canvas, ui.ShowHideSettingMenu));
         ui.MusicButton = Toggle("Music", ui.SettingButton, true);
         ui.VibrateButton = Toggle("Vibrate", ui.SettingButton, false);
         ui.HomeButton = Hidden(IconButton("Home", canvas, ui.ShowHomeMenu));
-        ui.BackGameButton = Hidden(IconButton("Back To Game", canvas, ui.ChecktoShowEnlessGame));
         ui.DiamondBar = Node("Diamond Bar", canvas, true);
         ui.DiamondBar.AddComponent<CanvasGroup>();
         level.diamondTxt = Text("Diamonds", ui.DiamondBar, "0");
@@ -129,6 +129,8 @@ public static class Scene
         ui.ChallengerMenu = Menu("Challenge Menu", canvas);
         BuildChallengeMenu(ui.ChallengerMenu, level);
         ui.SkinMenu = Menu("Skin Menu", canvas);
+        // Inside the skin menu: HideAllMenu hides the menu, and with it the button.
+        ui.BackGameButton = Hidden(IconButton("Back To Game", ui.SkinMenu, ui.ChecktoShowEnlessGame));
         BuildSkinMenu(ui);
 
         ball.HightScore = TwoTexts("High Score", canvas);

@@ -19,4 +19,22 @@ public class StartTests
         }
         Assert.Equal(0, Engine.errors);
     }
+
+    [Fact]
+    public void TheGameSkinButtonOpensSkinsAndBackToGameReturnsToTheGame()
+    {
+        var game = new Game();
+        game.Click("Skins");
+        Assert.False(Game.Shown("Back To Game"));
+        game.Click("Home");
+        game.Click("Endless");
+        game.Click("Game Skins");
+        Assert.True(Game.Shown("Skin Menu"));
+        Assert.False(Game.Shown("Game Menu"));
+        game.Click("Back To Game");
+        Assert.True(Game.Shown("Start"));
+        Assert.False(Game.Shown("Skin Menu"));
+        Assert.False(Game.Shown("Back To Game"));
+        Assert.Equal(0, Engine.errors);
+    }
 }
