@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The start: builds the scene, runs its first frame, then reads one command a line from standard
-/// input (click NAME, drag DX, wait SECONDS, look NAME). At the end of input the game quits.
+/// input (click NAME, drag DX, touch DX, wait SECONDS, look NAME). At the end of input the game quits.
 /// </summary>
 public static class Program
 {
@@ -23,6 +23,10 @@ public static class Program
                     break;
                 case "drag":
                     Engine.Drag(float.Parse(argument, CultureInfo.InvariantCulture));
+                    break;
+                case "touch":
+                    Application.platform = RuntimePlatform.Android;
+                    Engine.Drag(float.Parse(argument, CultureInfo.InvariantCulture), true);
                     break;
                 case "wait":
                     Engine.Wait(float.Parse(argument, CultureInfo.InvariantCulture));

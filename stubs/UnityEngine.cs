@@ -451,13 +451,17 @@ namespace UnityEngine
         }
     }
 
-    // Play records the clip; nothing is heard.
+    // Play records and prints the clip; nothing is heard.
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
         public List<AudioClip> played = new List<AudioClip>();
 
-        public void Play() => played.Add(clip);
+        public void Play()
+        {
+            played.Add(clip);
+            Console.WriteLine("Sound: " + clip?.name);
+        }
     }
 
     public struct Keyframe
