@@ -370,7 +370,7 @@ public class BallController : MonoBehaviour {
                                     // Consecutive perfects therefore score 2, 3, 4 and so on,
                                     // until a non-perfect landing resets platScore to 1.
                                     lController.platScore++;
-                                    ball.transform.DORotate(new Vector3(0, 360, 0), moveTime, RotateMode.Fast).SetRelative();
+                                    ball.transform.DORotate(new Vector3(0, 360, 0), moveTime, RotateMode.FastBeyond360).SetRelative();
                                     Instantiate(lController.pulseEff, lController.plats[0].position + new Vector3(0, 1f, 0), Quaternion.identity);
                                     lController.playerScore += lController.platScore;
                                     lController.playPerfectsCount++;
@@ -924,8 +924,8 @@ public class BallController : MonoBehaviour {
             infos.GetChild(6).GetComponent<TextMeshProUGUI>().text = "Congratulation";
         }
 
-        //next stage button
-        buttons.GetChild(3).gameObject.SetActive(true);
+        //next stage button, shown only when there is a next stage
+        buttons.GetChild(3).gameObject.SetActive(lController.stageNumber < lController.levelStages.Count);
         buttons.GetChild(3).GetComponent<Button>().onClick.AddListener(() => showPopUpNextStage());
         buttons.GetChild(3).GetComponent<Button>().onClick.AddListener(() => TweenButton(popup));
 
@@ -1109,9 +1109,11 @@ public class BallController : MonoBehaviour {
     }
 
     /// <summary>
-    /// TweenButton shrinks and fades the popup over half a second, then deactivates it.
+    /// TweenButton shrinks and fades the popup over half a second, then destroys it. A closing
+    /// popup takes no more clicks.
     /// </summary>
     private void TweenButton (GameObject obj) {
+        obj.GetComponent<CanvasGroup>().blocksRaycasts = false;
         obj.GetComponent<RectTransform>().DOScale(0f, 0.5f).SetEase(Ease.InOutBack);
         obj.GetComponent<CanvasGroup>().DOFade(0f, 0.5f).SetEase(Ease.InQuad).OnComplete(() => DesButton(obj));
     }
@@ -1120,6 +1122,6 @@ public class BallController : MonoBehaviour {
         // The diamond tally for the run is cleared when a popup closes, so the next lose popup
         // counts only that run.
         diamondGet = 0;
-        obj.SetActive(false);
+        Destroy(obj);
     }
 }

@@ -203,23 +203,23 @@ public class ChallengerSlot : MonoBehaviour, IPointerClickHandler, IPointerDownH
     }
 
     /// <summary>
-    /// Scale and fade run together for 0.5 s; the object is only deactivated after the fade
-    /// finishes.
+    /// Scale and fade run together for 0.5 s; the object is only destroyed after the fade
+    /// finishes, and takes no more clicks meanwhile.
     /// </summary>
     private void TweenButton(GameObject obj)
     {
+        obj.GetComponent<CanvasGroup>().blocksRaycasts = false;
         obj.GetComponent<RectTransform>().DOScale(0.0f, 0.5f).SetEase(Ease.InOutBack);
 
         obj.GetComponent<CanvasGroup>().DOFade(0.0f, 0.5f).SetEase(Ease.InQuad).OnComplete(() => DesButton(obj));
     }
 
     /// <summary>
-    /// The pop-up is deactivated rather than destroyed, so while it stays in the scene the tag
-    /// lookup keeps finding it.
+    /// The pop-up is destroyed, so no closed pop-ups pile up and the tag lookup no longer finds it.
     /// </summary>
     private void DesButton(GameObject obj)
     {
-        obj.SetActive(false);
+        Destroy(obj);
     }
 
 

@@ -448,10 +448,11 @@ public class LevelController : MonoBehaviour
                 // rounded when it is subtracted.
                 if (Diamond >= costIntPercent * costUpgrade)
                 {
-                    // A previous purchase may still have a pending return. Cancelling it stops an
-                    // earlier timer from pulling the camera back to the ball while the new scene
-                    // is being shown.
+                    // A previous purchase may still have a pending return or start button.
+                    // Cancelling them stops an earlier timer from pulling the camera back to the
+                    // ball, or showing the start button, while the new scene is being shown.
                     CancelInvoke("transCamTarget");
+                    CancelInvoke("activeStartButton");
                     Camera.main.GetComponent<camFollow>().target = Scenes[i].transform;
                     ScenesStat[i].isUnlocked = true;
                     // After 2 seconds the camera returns to the ball. transCamTarget then waits

@@ -75,18 +75,27 @@ public class PlatController : MonoBehaviour {
             switch (eventType) {
                 case EventPlatType.Color:
                     // On moving platforms the event object is not parented to the platform, so it
-                    // is re-placed every frame. These accesses have no null check, so they need
-                    // the object for the chosen eventType to exist.
-                    colorCircle.transform.position = trans.position;
+                    // is re-placed every frame. The ball can destroy it while eventType still
+                    // names it (a losing or winning landing keeps the platform), so each access is
+                    // guarded.
+                    if (colorCircle) {
+                        colorCircle.transform.position = trans.position;
+                    }
                     break;
                 case EventPlatType.Diamond:
-                    diamond.transform.position = new Vector3(trans.position.x + eventPosCoord, trans.position.y, trans.position.z);
+                    if (diamond) {
+                        diamond.transform.position = new Vector3(trans.position.x + eventPosCoord, trans.position.y, trans.position.z);
+                    }
                     break;
                 case EventPlatType.ScoreBonus:
-                    scoreCircle.transform.position = trans.position;
+                    if (scoreCircle) {
+                        scoreCircle.transform.position = trans.position;
+                    }
                     break;
                 case EventPlatType.Trap:
-                    trap.transform.position = new Vector3(trans.position.x + eventPosCoord, trans.position.y, trans.position.z);
+                    if (trap) {
+                        trap.transform.position = new Vector3(trans.position.x + eventPosCoord, trans.position.y, trans.position.z);
+                    }
                     break;
             }
 

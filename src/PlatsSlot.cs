@@ -87,7 +87,7 @@ public class PlatsSlot : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
 
     void ShowPopUp()
     {
-        // FindGameObjectWithTag only returns active objects. Closed popups are deactivated, so
+        // FindGameObjectWithTag only returns active objects. Closed popups are destroyed, so
         // they do not block a new one.
         if (GameObject.FindGameObjectWithTag("Pop Up") == null)
         {
@@ -142,11 +142,13 @@ public class PlatsSlot : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
     }
     void TweenButton(GameObject obj)
     {
+        // A closing popup takes no more clicks, so Buy charges once.
+        obj.GetComponent<CanvasGroup>().blocksRaycasts = false;
         obj.GetComponent<RectTransform>().DOScale(0, 0.5f).SetEase(Ease.InOutBack);
         obj.GetComponent<CanvasGroup>().DOFade(0, 0.5f).SetEase(Ease.InQuad).OnComplete(() => DesButton(obj));
     }
     void DesButton(GameObject obj)
     {
-        obj.SetActive(false);
+        Destroy(obj);
     }
 }

@@ -165,6 +165,8 @@ public class SnapScrolling : MonoBehaviour
 	{
 		// There is no range check here, so page must be a valid index into pansPos.
 		selectedPanID = page;
+		// The indicator row is offset as in NextPage, and back at its rest position below page 5.
+		scrollPage.anchoredPosition = new Vector2(scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * Math.Max(selectedPanID - 4, 0), scrollPage.anchoredPosition.y);
 		contentVector.x = pansPos[selectedPanID].x;
 		contentRect.anchoredPosition = new Vector2(contentVector.x, contentRect.anchoredPosition.y);
 	}

@@ -151,19 +151,19 @@ public class StageSlot : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
     #endregion
 
     /// <summary>
-    /// Shrinks and fades for 0.5 s, then deactivates. The object needs a CanvasGroup.
-    /// FindGameObjectWithTag only finds active objects, so once deactivated the pop-up no longer
-    /// blocks a new one.
+    /// Shrinks and fades for 0.5 s, then destroys. The object needs a CanvasGroup; a closing pop-up
+    /// takes no more clicks. Once destroyed the pop-up no longer blocks a new one.
     /// </summary>
     private void TweenButton(GameObject obj)
     {
+        obj.GetComponent<CanvasGroup>().blocksRaycasts = false;
         obj.GetComponent < RectTransform>().DOScale(0f, 0.5f).SetEase(Ease.InOutBack);
         obj.GetComponent < CanvasGroup>().DOFade(0f, 0.5f).SetEase(Ease.InQuad).OnComplete(() => DesButton(obj));
     }
 
     private void DesButton(GameObject obj)
     {
-        obj.SetActive(false);
+        Destroy(obj);
     }
 
     /// <summary>

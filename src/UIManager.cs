@@ -342,16 +342,18 @@ public class UIManager : MonoBehaviour
         lController.isClaimReward = true;
     }
     /// <summary>
-    /// Shrinks and fades the popup over 0.5 s, then deactivates it without destroying it.
+    /// Shrinks and fades the popup over 0.5 s, then destroys it. A closing popup takes no more
+    /// clicks, so its buttons act once.
     /// </summary>
     void TweenButton(GameObject obj)
     {
+        obj.GetComponent<CanvasGroup>().blocksRaycasts = false;
         obj.GetComponent<RectTransform>().DOScale(0, 0.5f).SetEase(Ease.OutQuad);
         obj.GetComponent<CanvasGroup>().DOFade(0, 0.5f).OnComplete(()=> DesButton(obj));
     }
     void DesButton(GameObject obj)
     {          
-        obj.SetActive(false);
+        Destroy(obj);
     }
     /// <summary>
     /// Only returns to the game when a run is already active.

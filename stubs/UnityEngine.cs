@@ -62,7 +62,10 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public bool activeSelf { get; private set; } = true;
-        public Transform transform { get; private set; }
+        [NonSerialized] internal Transform self;
+
+        // As in Unity, a destroyed object's transform can no longer be reached.
+        public Transform transform => destroyed ? throw new MissingReferenceException("The GameObject " + name + " has been destroyed but is still accessed.") : self;
 
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -89,7 +92,7 @@ namespace UnityEngine
             component.owner = this;
             components.Add(component);
             if (component is Transform t)
-                transform = t;
+                self = t;
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -492,6 +495,12 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -727,8 +736,8 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour behaviour in scripts)
                 behaviours.Remove(behaviour);
-            Transform parent = go.transform.parentTransform;
-            (parent == null ? roots : parent.children).Remove(go.transform);
+            Transform parent = go.self.parentTransform;
+            (parent == null ? roots : parent.children).Remove(go.self);
         }
 
         static void Broadcast(string message, params object[] args)
@@ -789,13 +798,13 @@ namespace UnityEngine
                 Guard(() => handler(target));
         }
 
-        /// <summary>Pointer enter, down, up and click on the first active object of that name; the object pointed before gets pointer exit.</summary>
+        /// <summary>Pointer enter, down, up and click on the first active object of that name that takes pointer events (no CanvasGroup above it stops them); the object pointed before gets pointer exit.</summary>
         public static bool Click(string name)
         {
-            GameObject go = GameObject.Find(name);
+            GameObject go = FindActive(g => g.name == name && Hit(g.transform));
             if (go == null)
             {
-                Console.Error.WriteLine("no active object named " + name);
+                Console.Error.WriteLine("no active object named " + name + " takes the click");
                 return false;
             }
             var data = new PointerEventData();
@@ -811,6 +820,8 @@ namespace UnityEngine
             Pointer<IPointerClickHandler>(go, h => h.OnPointerClick(data));
             return true;
         }
+
+        static bool Hit(Transform t) => t == null || (t.GetComponent<CanvasGroup>()?.blocksRaycasts ?? true) && Hit(t.parent);
 
         /// <summary>Holds the mouse button (or one finger), moves it dx pixels across five frames and lets go.</summary>
         public static void Drag(float dx, bool touch = false)

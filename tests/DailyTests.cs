@@ -10,17 +10,21 @@ public class DailyRewardTests
     [Fact]
     public void TheRewardButtonComesOnANewDayAndClaimingAddsItsDiamondsOnce()
     {
+        int connections = DateServer.Connections;
         var game = new Game(today: Today);
         game.Click("Reward");
         Assert.Equal("Daily reward", Game.Text("PopUp Title"));
         Assert.Equal("Get 10 diamond per day", Game.Text("PopUp Message"));
         Assert.False(Game.Shown("Reward"));
-        game.Click("Close");
+        game.Click("Close", 0.1f);
+        Engine.Click("Close");
+        Engine.Wait(1);
         Assert.Equal(10, game.Level.Diamond);
         Assert.False(Game.Shown("PopUp(Clone)"));
         game.Click("Stages");
         game.Click("Home");
         Assert.False(Game.Shown("Reward"));
+        Assert.InRange(DateServer.Connections - connections, 0, 1);
         game.Quit();
 
         game = new Game(keepProgress: true, today: Today);

@@ -9,10 +9,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Serves the HTTP Date header that DateTimeNet reads, for the day a test sets.</summary>
+/// <summary>Serves the HTTP Date header that DateTimeNet reads, for the day a test sets, keeping each connection open for the next request.</summary>
 static class DateServer
 {
     public static DateTime Now;
+    public static int Connections;
     static readonly TcpListener listener = Listen();
 
     public static string Url => "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
@@ -24,14 +25,30 @@ static class DateServer
         new Thread(() =>
         {
             while (true)
-                using (TcpClient client = server.AcceptTcpClient())
+            {
+                TcpClient client = server.AcceptTcpClient();
+                Interlocked.Increment(ref Connections);
+                new Thread(() =>
                 {
-                    var reader = new StreamReader(client.GetStream());
-                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }
-                    var writer = new StreamWriter(client.GetStream());
-                    writer.Write("HTTP/1.1 200 OK\r\nDate: " + Now.ToString("R") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-                    writer.Flush();
-                }
+                    using (client)
+                        try
+                        {
+                            var reader = new StreamReader(client.GetStream());
+                            var writer = new StreamWriter(client.GetStream());
+                            while (reader.ReadLine() is string line)
+                            {
+                                while (!string.IsNullOrEmpty(line))
+                                    line = reader.ReadLine();
+                                writer.Write("HTTP/1.1 200 OK\r\nDate: " + Now.ToString("R") + "\r\nContent-Length: 2\r\n\r\nok");
+                                writer.Flush();
+                            }
+                        }
+                        catch (IOException)
+                        {
+                            // The client dropped the connection.
+                        }
+                }) { IsBackground = true }.Start();
+            }
         }) { IsBackground = true }.Start();
         return server;
     }

@@ -25,15 +25,17 @@ public class StageTests
         game.Click("Close");
         Assert.False(Game.Shown("PopUp(Clone)"));
 
-        game.Level.Diamond = 25;
+        game.Level.Diamond = 45;
         game.Click("Stage 2");
         game.Click("No");
         Assert.False(Game.Shown("PopUp(Clone)"));
-        Assert.Equal(25, game.Level.Diamond);
+        Assert.Equal(45, game.Level.Diamond);
         game.Click("Stage 2");
-        game.Click("Yes");
+        game.Click("Yes", 0.1f);
+        Engine.Click("Yes");
+        Engine.Wait(1);
         Assert.Equal("You just unlocked stage", Game.Text("PopUp Message"));
-        Assert.Equal(5, game.Level.Diamond);
+        Assert.Equal(25, game.Level.Diamond);
         Assert.Equal("2", Game.Text("Stage 2 Number"));
         Assert.Equal("lock enable", Sprite("Stage 3 Lock"));
         Assert.Equal(0, Engine.errors);
@@ -106,6 +108,16 @@ public class StageTests
         Assert.Equal(0, game.Level.Diamond);
         Assert.Equal(0, game.Level.LevelStageHightest);
         Assert.Equal(0, Engine.errors);
+
+        game = new Game(inspector: level => level.levelStages[69].WinPoint = 5);
+        game.StartStage(70);
+        game.Play();
+        Engine.Wait(1.2f);
+        Assert.Equal("You have got 10 diamonds", Game.Text("Result Message"));
+        Assert.False(Game.Shown("Popup Next"));
+        game.Click("Popup Menu");
+        Assert.True(Game.Shown("Stage Menu"));
+        Assert.Equal(0, Engine.errors);
     }
 
     [Fact]
@@ -147,6 +159,23 @@ public class StageRuleTests
         Assert.True(game.Ball.loseGame);
         Engine.Wait(1.5f);
         Assert.Equal(reason, Game.Text("Result Message"));
+    }
+
+    [Fact]
+    public void ADiamondTouchedOnAMovingPlatformLosesTheStageWithoutAnError()
+    {
+        var game = new Game(inspector: level => { level.levelStages[2].playType = PlayType.MovingPlats; level.percentNormal = 0; });
+        Game.Offline = true;
+        game.StartStage(3);
+        while (game.Ahead.eventType != EventPlatType.Diamond)
+            game.Hop(game.Aim());
+        PlatController plat = game.Ahead;
+        game.Hop(plat.eventPosCoord);
+        Assert.True(game.Ball.loseGame);
+        Assert.Equal(PlatType.Moving, plat.type);
+        Engine.Wait(1.5f);
+        Assert.Equal("You have touched a diamond", Game.Text("Result Message"));
+        Assert.Equal(0, Engine.errors);
     }
 
     [Fact]
