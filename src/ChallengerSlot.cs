@@ -68,7 +68,7 @@ public class ChallengerSlot : MonoBehaviour, IPointerClickHandler, IPointerDownH
         {
             // The text is rebuilt every frame: the win condition forms the base, then the play
             // type and camera suffixes are appended.
-            if (lcontroller.ChallengeCondList[slotNumber].winCond == WinCondition.CompletePassStage)
+            if (lcontroller.ChallengeCondList[slotNumber].winCond == WinCondition.GetPointNumber)
             {
                 id.text = "Get " + lcontroller.ChallengeCondList[slotNumber].WinPoint + " points";
             }
@@ -141,7 +141,7 @@ public class ChallengerSlot : MonoBehaviour, IPointerClickHandler, IPointerDownH
                 popup.transform.GetChild(4).GetComponent<Button>().onClick.AddListener(() => TweenButton(popup));
 
                 popup.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = "Challenge " + (slotNumber + 1);
-                if (lcontroller.ChallengeCondList[slotNumber].winCond == WinCondition.CompletePassStage)
+                if (lcontroller.ChallengeCondList[slotNumber].winCond == WinCondition.GetPointNumber)
                 {
                     popup.transform.GetChild(2).GetComponent<TextMeshProUGUI>().text = "Get " + lcontroller.ChallengeCondList[slotNumber].WinPoint + " points";
                 }

@@ -544,17 +544,14 @@ public enum CameraType
     Ortho
 }
 
-// "Normal" and "NormalMode" name the same play type.
 public enum PlayType
 {
     NormalMode,
     MovingPlats,
     FastMode,
-    SlowMode,
-    Normal = NormalMode
+    SlowMode
 }
 
-// The "get N points" goal is written under three names in the scripts; they are one value.
 public enum WinCondition
 {
     None,
@@ -562,7 +559,5 @@ public enum WinCondition
     DontMissAnyDiamonds,
     DontTouchAnyDiamonds,
     DontMissAnyPointBonus,
-    DontTouchAnyPointBonus,
-    CompletePassStage = GetPointNumber,
-    WinPoint = GetPointNumber
+    DontTouchAnyPointBonus
 }

@@ -109,7 +109,7 @@ public class StageSlot : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
                 popup.transform.GetChild (4).GetComponent<Button> ().onClick.AddListener (() => TweenButton(popup));
 
                 // A winCond other than these five leaves the message text from the prefab.
-                if (lcontroller.levelStages [slotNumber - 1].winCond == WinCondition.WinPoint) 
+                if (lcontroller.levelStages [slotNumber - 1].winCond == WinCondition.GetPointNumber) 
                 {
                     popup.transform.GetChild (2).GetComponent<TextMeshProUGUI>().text = "Get " +
                     lcontroller.levelStages [slotNumber - 1].WinPoint + " points";

@@ -292,7 +292,7 @@ public class UIManager : MonoBehaviour
         lController.gameMode = GameMode.Endless;
         lController.WinPoint = 0;
         lController.camType = CameraType.Normal;
-        lController.playType = PlayType.Normal;
+        lController.playType = PlayType.NormalMode;
         lController.winCond = WinCondition.None;
         // These fields belong to the prefab's BallController. Endless mode resets them to zero
         // increment and the base move time.
