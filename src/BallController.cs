@@ -346,7 +346,7 @@ public class BallController : MonoBehaviour {
 							// Every landing inside a diamond platform scores platScore, including
 							// the one that loses the run.
 							lController.playerScore += lController.platScore;
-							GameObject platTxt = Instantiate (lController.platTxtObj, trans.position - new Vector3 (0, -4, 1), Quaternion.identity) as GameObject;
+							GameObject platTxt = Instantiate (lController.platTxtObj, trans.position - new Vector3 (0, -4, 1), Quaternion.identity);
 							platTxt.GetComponent<platScoreText> ().txt.text = "+" + lController.platScore.ToString ();
                         }
                         //score bonus
@@ -384,7 +384,7 @@ public class BallController : MonoBehaviour {
                                         ServiceManager.UnlockAchievementPlay5000Perfects();
                                     }
 
-                                    GameObject platTxt2 = Instantiate(lController.platTxtObj, trans.position - new Vector3(0, -4, 1), Quaternion.identity) as GameObject;
+                                    GameObject platTxt2 = Instantiate(lController.platTxtObj, trans.position - new Vector3(0, -4, 1), Quaternion.identity);
                                     platTxt2.GetComponent<platScoreText>().txt.text = "Perfect " + "+" + lController.platScore.ToString();
                                     if (database.isMusic) {
 										sound.clip = pointBonusSound;
@@ -408,7 +408,7 @@ public class BallController : MonoBehaviour {
 								// landing is worth 1.
 								lController.platScore = 1;
 								lController.playerScore += lController.platScore;
-                                GameObject platTxt = Instantiate(lController.platTxtObj, trans.position - new Vector3(0, -4, 1), Quaternion.identity) as GameObject;
+                                GameObject platTxt = Instantiate(lController.platTxtObj, trans.position - new Vector3(0, -4, 1), Quaternion.identity);
                                 platTxt.GetComponent<platScoreText>().txt.text = "+" + lController.platScore.ToString();
 							}
                         }
@@ -487,7 +487,7 @@ public class BallController : MonoBehaviour {
 								sound.Play ();
 							}
 							lController.playerScore += lController.platScore;
-                            GameObject platTxt = Instantiate(lController.platTxtObj, trans.position - new Vector3(0, -4, 1), Quaternion.identity) as GameObject;
+                            GameObject platTxt = Instantiate(lController.platTxtObj, trans.position - new Vector3(0, -4, 1), Quaternion.identity);
                             platTxt.GetComponent<platScoreText>().txt.text = "+" + lController.platScore.ToString();
                         }
                         //empty plat
@@ -495,7 +495,7 @@ public class BallController : MonoBehaviour {
 							// The start platform gives no points and plays no bounce sound.
 							if (!lController.plats [0].GetComponent<PlatController> ().isStartPlat) {
 								lController.playerScore += lController.platScore;
-                                GameObject platTxt = Instantiate(lController.platTxtObj, trans.position - new Vector3(0, -4, 1), Quaternion.identity) as GameObject;
+                                GameObject platTxt = Instantiate(lController.platTxtObj, trans.position - new Vector3(0, -4, 1), Quaternion.identity);
                                 platTxt.GetComponent<platScoreText>().txt.text = "+" + lController.platScore.ToString();
                                 if (database.isMusic) {
 									sound.clip = bounceSound;
@@ -978,7 +978,7 @@ public class BallController : MonoBehaviour {
 
 
     void showPopUpNextStage () {
-        GameObject popup = Instantiate(lController.PopUp) as GameObject;
+        GameObject popup = Instantiate(lController.PopUp);
         popup.transform.SetParent(GameObject.Find("Canvas").transform);
         popup.GetComponent<RectTransform>().localScale = new Vector3 (0.5f, 0.5f, 0.5f);
         popup.GetComponent<RectTransform>().localPosition = Vector3.zero;

@@ -318,10 +318,10 @@ public class PlatController : MonoBehaviour {
         if (isStartPlat == false) {
             if (lController.WinPoint == 0) {
                 int result = Random.Range(0, 100);
-                // The integer division happens before the cast, so the floor does nothing extra.
+                // The integer division already floors, so FloorToInt does nothing extra.
                 // The trap chance rises 2 points per 50 plat collisions: 120 collisions give 2 * 2
                 // = 4 percent.
-                int TrapPercent = Mathf.FloorToInt((float)(lController.platcollisionCount / 50)) * 2;
+                int TrapPercent = Mathf.FloorToInt(lController.platcollisionCount / 50) * 2;
                 if (result < TrapPercent) {
                     trap = Instantiate(lController.TrapObj, trans.position, Quaternion.identity);
                     trap.transform.SetParent(lController.EventLobj.transform);
@@ -373,7 +373,7 @@ public class PlatController : MonoBehaviour {
                 }
                 // The speed bonus steps by percentSpeedBonusNormal for every full 50 plat
                 // collisions. At 149 collisions it is 2 steps.
-                ballController.moveInc = Mathf.FloorToInt((float)(lController.platcollisionCount / 50)) * lController.percentSpeedBonusNormal;
+                ballController.moveInc = Mathf.FloorToInt(lController.platcollisionCount / 50) * lController.percentSpeedBonusNormal;
                 // Ball speed is derived from the z gap between plats[1] and this platform over
                 // curmoveTime, then scaled by 1 + moveInc. The gap cancels, so moveTime =
                 // curmoveTime / (1 + moveInc). With curmoveTime 0.6 and moveInc 0.2 that is 0.5. A
@@ -399,7 +399,7 @@ public class PlatController : MonoBehaviour {
                 else {
                     otherEventRandom();
                 }
-                ballController.moveInc = Mathf.FloorToInt((float)(lController.platcollisionCount / 50)) * lController.percentSpeedBonusMoving;
+                ballController.moveInc = Mathf.FloorToInt(lController.platcollisionCount / 50) * lController.percentSpeedBonusMoving;
                 float prepathx = (lController.plats[1].position.z - trans.position.z);
                 float speed = ((lController.plats[1].position.z - trans.position.z) / ballController.curmoveTime);
                 ballController.moveTime = prepathx / ((1 + ballController.moveInc) * speed);

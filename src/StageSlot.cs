@@ -85,7 +85,7 @@ public class StageSlot : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
         {
             // Pop-up children used here: 1 title, 2 message, 3 yes button, 4 no button, 5 camera
             // label, 6 close button.
-            GameObject popup = Instantiate (lcontroller.PopUp) as GameObject;
+            GameObject popup = Instantiate (lcontroller.PopUp);
             popup.transform.SetParent (GameObject.Find ("Canvas").transform);
             // Half scale, centred on the object named "Canvas".
             popup.GetComponent<RectTransform> ().localScale = new Vector3 (0.5f, 0.5f, 0.5f);
@@ -170,7 +170,7 @@ public class StageSlot : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
     /// Message-only pop-up: Yes and No are hidden and the close button (child 6) is shown.
     /// </summary>
     private void ShowPopUpNoDiamond(){
-        GameObject popup = Instantiate (lcontroller.PopUp) as GameObject;
+        GameObject popup = Instantiate (lcontroller.PopUp);
         popup.transform.SetParent (GameObject.Find ("Canvas").transform);
         popup.GetComponent<RectTransform> ().localScale = new Vector3 (0.5f, 0.5f, 0.5f);
         popup.GetComponent<RectTransform>().localPosition = Vector3.zero;
@@ -226,7 +226,7 @@ public class StageSlot : MonoBehaviour, IPointerClickHandler, IPointerDownHandle
     }
     private void PopUnlockStage()
     {
-        GameObject popup = Instantiate (lcontroller.PopUp) as GameObject;
+        GameObject popup = Instantiate (lcontroller.PopUp);
         popup.transform.SetParent (GameObject.Find ("Canvas").transform);
         popup.GetComponent<RectTransform> ().localScale = new Vector3 (0.5f, 0.5f, 0.5f);
         popup.GetComponent<RectTransform>().localPosition = Vector3.zero;

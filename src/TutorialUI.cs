@@ -16,12 +16,12 @@ public class TutorialUI : MonoBehaviour
 	}
 	private void ReBack()
 	{
-		this.tween = trans.DOLocalMoveX(-320f, 1f, false).SetEase(Ease.Linear).OnComplete(new TweenCallback(this.RePlay));
+		this.tween = trans.DOLocalMoveX(-320f, 1f, false).SetEase(Ease.Linear).OnComplete(RePlay);
 	}
 
 	private void RePlay()
 	{
-		this.tween = trans.DOLocalMoveX(320f, 1f, false).SetEase(Ease.Linear).OnComplete(new TweenCallback(this.ReBack));
+		this.tween = trans.DOLocalMoveX(320f, 1f, false).SetEase(Ease.Linear).OnComplete(ReBack);
 	}
 
 	private void OnDisable()
