@@ -52,7 +52,7 @@ public class SnapScrolling : MonoBehaviour
 	private void Awake()
 	{
 		trans = transform;
-		sound = (AudioSource)base.GetComponent("AudioSource");
+		sound = GetComponent<AudioSource>();
 	}
 
 	private void Start()
@@ -81,13 +81,13 @@ public class SnapScrolling : MonoBehaviour
 	private void FixedUpdate()
 	{
 		// Picks the child whose snap position is closest to the current content x.
-		float num = float.MaxValue;
+		float minDistance = float.MaxValue;
 		for (int i = 0; i < trans.childCount; i++)
 		{
-			float num2 = Mathf.Abs(contentRect.anchoredPosition.x - pansPos[i].x);
-			if (num2 < num)
+			float distance = Mathf.Abs(contentRect.anchoredPosition.x - pansPos[i].x);
+			if (distance < minDistance)
 			{
-				num = num2;
+				minDistance = distance;
 				selectedPanID = i;
 			}
 		}
@@ -97,19 +97,19 @@ public class SnapScrolling : MonoBehaviour
 				// past the fourth. For example, page index 6 gives OriginalPos.x - 69.
 				if (selectedPanID >= 4)
 				{
-					contentVector2.x = Mathf.SmoothStep((float)scrollPage.anchoredPosition.x, (float)scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), 5 * snapSpeed * Time.fixedDeltaTime);
+					contentVector2.x = Mathf.SmoothStep(scrollPage.anchoredPosition.x, scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), 5 * snapSpeed * Time.fixedDeltaTime);
 
 					scrollPage.anchoredPosition = new Vector2(scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), scrollPage.anchoredPosition.y);
 				}
 		}
-		float num3 = Mathf.Abs(scrollRect.velocity.x);
+		float scrollSpeed = Mathf.Abs(scrollRect.velocity.x);
 		// When horizontal speed is under 380 and no drag is flagged, inertia is turned off and the
 		// content is set straight onto the nearest page.
-		if (num3 < (float)380 && !isScrolling)
+		if (scrollSpeed < 380 && !isScrolling)
 		{
 			scrollRect.inertia = false;
 		}
-		if (!isScrolling && num3 < (float)380)
+		if (!isScrolling && scrollSpeed < 380)
 		{
 			contentVector.x = Mathf.SmoothStep(contentRect.anchoredPosition.x, pansPos[selectedPanID].x, snapSpeed * Time.fixedDeltaTime);
 			contentRect.anchoredPosition = new Vector2(pansPos[selectedPanID].x, contentRect.anchoredPosition.y);
@@ -136,7 +136,7 @@ public class SnapScrolling : MonoBehaviour
         }
 		if (selectedPanID >= 4)
 		{
-			contentVector2.x = Mathf.SmoothStep((float)scrollPage.anchoredPosition.x, (float)scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), 5 * snapSpeed * Time.fixedDeltaTime);
+			contentVector2.x = Mathf.SmoothStep(scrollPage.anchoredPosition.x, scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), 5 * snapSpeed * Time.fixedDeltaTime);
 
 			 scrollPage.anchoredPosition = new Vector2(scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), scrollPage.anchoredPosition.y);
 
@@ -153,7 +153,7 @@ public class SnapScrolling : MonoBehaviour
         }
 		if (selectedPanID >= 4)
 		{
-			contentVector2.x = Mathf.SmoothStep((float)scrollPage.anchoredPosition.x, (float)scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), 5 * snapSpeed * Time.fixedDeltaTime);
+			contentVector2.x = Mathf.SmoothStep(scrollPage.anchoredPosition.x, scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), 5 * snapSpeed * Time.fixedDeltaTime);
 
 			 scrollPage.anchoredPosition = new Vector2(scrollPage.GetComponent<StagePageInv>().OriginalPos.x + -34.50f * (selectedPanID - 4), scrollPage.anchoredPosition.y);
 		}

@@ -119,7 +119,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type);
 
         public void SetActive(bool value)
         {
@@ -149,7 +148,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => owner.GetComponent<T>();
 
-        public Component GetComponent(string type) => owner.GetComponent(type);
     }
 
     public class Behaviour : Component
