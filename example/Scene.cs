@@ -113,7 +113,7 @@ public static class Scene
         level.scoreTxt = Text("Score", ui.GameMenu, "0");
         ball.Score = level.scoreTxt.gameObject;
         TextMeshProUGUI fps = Text("FPS", ui.GameMenu, "");
-        fps.gameObject.AddComponent<showFPS>().fpsText = fps;
+        fps.gameObject.AddComponent<ShowFPS>().fpsText = fps;
         ui.SkinButton = IconButton("Game Skins", ui.GameMenu, ui.ShowSkinMenu);
 
         ui.SettingButton = Hidden(IconButton("Settings", canvas, ui.ShowHideSettingMenu));

@@ -2,7 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class showFPS : MonoBehaviour
+public class ShowFPS : MonoBehaviour
 {
 	public TextMeshProUGUI fpsText;
 	public float deltaTime = 0.0f;
@@ -16,7 +16,6 @@ public class showFPS : MonoBehaviour
 		// Moving average: each frame moves 10% of the way toward the latest frame time, which
 		// keeps the readout steady.
 		this.deltaTime += (Time.deltaTime - this.deltaTime) * 0.1f;
-		float num = 1f / this.deltaTime;
-		fpsText.text = Mathf.Ceil(num).ToString();
+		fpsText.text = Mathf.Ceil(1f / this.deltaTime).ToString();
 	}
 }
